@@ -1,0 +1,128 @@
+using prj.Models;
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Mvc;
+
+namespace prj.Controllers
+{
+    public class HomeController : Controller
+    {
+        private prj.Models.IProductRepository product = new MyProductRepository();
+        private prj.Models.IFeedback feedbRepository = new MyFeedback();
+
+        // GET: Home
+        public ActionResult Index()
+        {
+
+            return View();
+        }
+        public ActionResult AboutUs()
+        {
+            return View();
+        }
+        public ActionResult Male()
+        {
+
+            if (Session["userEmail"] == null)
+            {
+                return RedirectToAction("Index", "Home");
+            }
+
+            return View(product.GetAllMenProducts());
+        }
+        public ActionResult Catagory()
+        {
+
+            if (Session["userEmail"] == null)
+            {
+                return RedirectToAction("Index", "Home");
+            }
+
+            return View();
+        }
+        public ActionResult Offer()
+        {
+
+            if (Session["userEmail"] == null)
+            {
+                return RedirectToAction("Index", "Home");
+            }
+
+            return View(product.GetAllOffers());
+        }
+        public ActionResult Contact()
+        {
+            return View();
+        }
+        public ActionResult Female()
+        {
+            if (Session["userEmail"] == null)
+            {
+                return RedirectToAction("Index", "Home");
+            }
+
+            return View(product.GetAllWomenProducts());
+        }
+        public ActionResult Feedback()
+        {
+            if (Session["userEmail"] == null)
+            {
+                return RedirectToAction("Index", "Home");
+            }
+            return View();
+        }
+        public ActionResult FeedbackResponse(feedback f)
+        {
+            user u = (user)Session["userEmail"];
+            f.UserId = u.Id;
+            bool response = feedbRepository.AddFeedback(f);
+            if (response)
+            {
+                ViewBag.msg = true;
+            }
+            else
+            {
+                ViewBag.msg = false;
+            }
+            return View("Feedback");
+        }
+        public ActionResult Search()
+        {
+            return View();
+        }
+        public JsonResult SearchWatches()
+        {
+            String cat = Request["cat"];
+            int Number = int.Parse( Request["price"]);
+            String brand = Request["brand"];
+            int startinPrice=0;
+            int endingPrice = 0;
+            if(Number == 1)
+            {
+                startinPrice = 1000;
+                endingPrice = 1500;
+            }
+            if(Number == 2)
+            {
+                startinPrice = 1500;
+                endingPrice = 2500;
+            }
+            if (Number == 3)
+            {
+                startinPrice = 2500;
+                endingPrice = 3500;
+            }
+            if (Number == 4)
+            {
+                startinPrice = 3500;
+                endingPrice = 90000;
+            }
+            List<Product> p = product.FindProducts(cat, brand, startinPrice, endingPrice);
+            if (p.Count == 0)
+                return Json(false, JsonRequestBehavior.AllowGet);
+
+            return Json(p, JsonRequestBehavior.AllowGet);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using System.Web;
+
+namespace prj.Models
+{
+    interface IFeedback
+    {
+        bool AddFeedback(feedback f);
+        List<feedback> GetAllFeedback();
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Web;
+
+namespace prj.Models
+{
+    public class Product
+    {
+        public int Id { get; set; }
+        public string Type { get; set; }
+        public string Name { get; set; }
+        public string Image { get; set; }
+        public string Description { get; set; }
+        public int Price { get; set; }
+    }
+}
