@@ -54,7 +54,7 @@ namespace prj.Models
                 prod.Type = p.Type;
             }
 
-            entities.Entry(prod).State = System.Data.EntityState.Modified;
+            entities.Entry(prod).State = System.Data.Entity.EntityState.Modified;
             entities.SaveChanges();
         }
         public void DeleteProduct(Product p) 

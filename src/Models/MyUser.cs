@@ -77,7 +77,7 @@ namespace prj.Models
                 return false;
             }
             admin.password = newPassword;
-            myEntities.Entry(admin).State = System.Data.EntityState.Modified;
+            myEntities.Entry(admin).State = System.Data.Entity.EntityState.Modified;
             myEntities.SaveChanges();
             return true;
         }

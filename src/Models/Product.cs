@@ -1,8 +1,10 @@
 using System;
+using System.ComponentModel.DataAnnotations;
 using System.Web;
 
 namespace prj.Models
 {
+    [MetadataType(typeof(MetaDataProduct))]
     public class Product
     {
         public int Id { get; set; }
