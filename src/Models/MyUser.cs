@@ -88,6 +88,7 @@ namespace prj.Models
             {
                 return false;
             }
+            admin.Id = admin1.Id;
             return true;
         }
     }
