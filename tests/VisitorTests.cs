@@ -23,6 +23,7 @@ public class VisitorTests
     public void LogInNeedsTheRightPasswordAndLogOutEndsTheSession()
     {
         var browser = site.User("login@shop.test");
+        Assert.NotEqual("pw", site.Query("select password from user where email = 'login@shop.test'"));
         Assert.Equal("/Home/Catagory", Site.Landing(browser, "Home/Catagory"));
         Site.Get(browser, "Account/LogOut");
         Assert.Equal("/", Site.Landing(browser, "Home/Catagory"));

@@ -3,4 +3,5 @@ CREATE TABLE feedback (Id INTEGER PRIMARY KEY AUTOINCREMENT, Title NVARCHAR, Com
 CREATE TABLE Product (Id INTEGER PRIMARY KEY AUTOINCREMENT, Type NVARCHAR, Name NVARCHAR, Image NVARCHAR, Description NVARCHAR, Price INT NOT NULL);
 CREATE TABLE Offer (Id INTEGER PRIMARY KEY AUTOINCREMENT, Description NVARCHAR, Image NVARCHAR);
 CREATE TABLE Admin (Id INTEGER PRIMARY KEY AUTOINCREMENT, email NVARCHAR, password NVARCHAR);
-INSERT INTO Admin (email, password) VALUES ('admin@shop.local', 'admin');
+-- The password is 'admin', hashed as System.Web.Helpers.Crypto.HashPassword stores it.
+INSERT INTO Admin (email, password) VALUES ('admin@shop.local', 'AE7INorofnVktaod2jL0Uuul05Kbxsa1pjSWYcB+tRLU/5RDgTlgJTfb8BrAGm4zXw==');

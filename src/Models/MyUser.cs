@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 
 namespace prj.Models
 {
@@ -10,8 +11,8 @@ namespace prj.Models
         private Database1Entities1 myEntities = new Database1Entities1();
         public bool IsUser(user u) 
         {
-            var user = myEntities.users.FirstOrDefault(x => x.email.Equals(u.email) && x.password.Equals(u.password));
-            if (user == null)
+            var user = myEntities.users.FirstOrDefault(x => x.email.Equals(u.email));
+            if (user == null || u.password == null || !Crypto.VerifyHashedPassword(user.password, u.password))
             {
                 return false;
             }
@@ -46,6 +47,7 @@ namespace prj.Models
         public bool AddUser(user u) 
         {
             try { 
+            u.password = Crypto.HashPassword(u.password);
             myEntities.users.Add(u);
             myEntities.SaveChanges();
             return true;
@@ -71,20 +73,20 @@ namespace prj.Models
         }
         public bool ChangePassword(int id ,string oldPassword ,string newPassword) 
         {
-            Admin admin = myEntities.Admins.FirstOrDefault(x => x.Id == id && x.password.Equals(oldPassword));
-            if (admin==null)
+            Admin admin = myEntities.Admins.FirstOrDefault(x => x.Id == id);
+            if (admin==null || oldPassword == null || !Crypto.VerifyHashedPassword(admin.password, oldPassword))
             {
                 return false;
             }
-            admin.password = newPassword;
+            admin.password = Crypto.HashPassword(newPassword);
             myEntities.Entry(admin).State = System.Data.Entity.EntityState.Modified;
             myEntities.SaveChanges();
             return true;
         }
         public bool IsAdmin(Admin admin) 
         {
-            Admin admin1 = myEntities.Admins.FirstOrDefault(x=>x.email.Equals(admin.email) && x.password.Equals(admin.password));
-            if (admin1==null)
+            Admin admin1 = myEntities.Admins.FirstOrDefault(x=>x.email.Equals(admin.email));
+            if (admin1==null || admin.password == null || !Crypto.VerifyHashedPassword(admin1.password, admin.password))
             {
                 return false;
             }
