@@ -56,6 +56,7 @@ public class VisitorTests
     [Fact]
     public void FeedbackIsStoredWithTheUsersId()
     {
+        Assert.Equal("/", Site.Landing(site.Browser(), "Home/FeedbackResponse?Title=Lost"));
         var browser = site.User("feedback@shop.test");
         Assert.Contains("was saved", Site.Post(browser, "Home/FeedbackResponse", "Title", "Kept", "Comments", "c", "Email", "feedback@shop.test"));
         Assert.Equal(site.Query("select Id from user where email = 'feedback@shop.test'"), site.Query("select UserId from feedback where Title = 'Kept'"));

@@ -74,6 +74,10 @@ namespace prj.Controllers
         }
         public ActionResult FeedbackResponse(feedback f)
         {
+            if (Session["userEmail"] == null)
+            {
+                return RedirectToAction("Index", "Home");
+            }
             user u = (user)Session["userEmail"];
             f.UserId = u.Id;
             bool response = feedbRepository.AddFeedback(f);
