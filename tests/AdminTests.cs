@@ -40,7 +40,7 @@ public class AdminTests
         string id = ProductId("Edited");
         Site.Post(admin, "Admin/Edit", "Id", id, "Type", "", "Name", "Renamed", "Description", "", "Price", "950");
         Assert.Equal("women|Renamed|1|kept|950", site.Query($"select Type, Name, Image, Description, Price from Product where Id = {id}"));
-        Assert.DoesNotContain("Renamed", Site.Post(admin, $"Admin/Delete/{id}"));
+        Assert.DoesNotContain("Renamed", Site.Post(admin, $"Admin/Delete/{id}", "__RequestVerificationToken", Site.Token(admin, "Admin/Categories")));
         Assert.Equal("", ProductId("Renamed"));
     }
 
@@ -50,7 +50,8 @@ public class AdminTests
         var admin = site.Admin();
         Assert.Contains("Half price", Site.Upload(admin, "Admin/AddOffers", new[] { "Description", "Half price" }, "half.jpg"));
         Assert.True(File.Exists($"{site.AppDir}/Uploads/half.jpg"));
-        Assert.DoesNotContain("Half price", Site.Get(admin, "Admin/DeleteOffer/" + site.Query("select Id from Offer where Image = 'half.jpg'")));
+        string id = site.Query("select Id from Offer where Image = 'half.jpg'");
+        Assert.DoesNotContain("Half price", Site.Post(admin, "Admin/DeleteOffer/" + id, "__RequestVerificationToken", Site.Token(admin, "Admin/ManageOffers")));
     }
 
     [Fact]
@@ -59,7 +60,10 @@ public class AdminTests
         site.User("gone@shop.test");
         var admin = site.Admin();
         Assert.Contains("gone@shop.test", Site.Get(admin, "Admin/Users"));
-        Assert.DoesNotContain("gone@shop.test", Site.Get(admin, "Admin/DeleteUser/" + site.Query("select Id from user where email = 'gone@shop.test'")));
+        string id = site.Query("select Id from user where email = 'gone@shop.test'");
+        Site.Landing(admin, "Admin/DeleteUser/" + id);
+        Assert.Equal(id, site.Query("select Id from user where email = 'gone@shop.test'"));
+        Assert.DoesNotContain("gone@shop.test", Site.Post(admin, "Admin/DeleteUser/" + id, "__RequestVerificationToken", Site.Token(admin, "Admin/Users")));
     }
 
     [Fact]

@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -71,6 +72,10 @@ public sealed class Site : IDisposable
         foreach (var file in files) form.Add(new ByteArrayContent(new byte[] { 0xff, 0xd8, 0xff, 0xd9 }), "Image", file);
         return browser.PostAsync(url, form).Result.Content.ReadAsStringAsync().Result;
     }
+
+    /// <summary>The anti-forgery token of the page's first form.</summary>
+    public static string Token(HttpClient browser, string url) =>
+        Regex.Match(Get(browser, url), "__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]*)").Groups[1].Value;
 
     /// <summary>Where a GET of the url ends after the program's redirects.</summary>
     public static string Landing(HttpClient browser, string url) => browser.GetAsync(url).Result.RequestMessage.RequestUri.AbsolutePath;

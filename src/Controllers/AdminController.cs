@@ -25,6 +25,7 @@ namespace prj.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             if (Session["Admin"] == null)
@@ -174,6 +175,8 @@ namespace prj.Controllers
             return RedirectToAction("ManageOffers");
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteOffer(int id)
         {
             if (Session["Admin"] == null)
@@ -198,6 +201,8 @@ namespace prj.Controllers
             return View(users);
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteUser(int id)
         {
             if (Session["Admin"] == null)
