@@ -40,6 +40,8 @@ public class AdminTests
         string id = ProductId("Edited");
         Site.Post(admin, "Admin/Edit", "Id", id, "Type", "", "Name", "Renamed", "Description", "", "Price", "950");
         Assert.Equal("women|Renamed|1|kept|950", site.Query($"select Type, Name, Image, Description, Price from Product where Id = {id}"));
+        Site.Post(admin, "Admin/Edit", "Id", id, "Description", "changed", "Price", "");
+        Assert.Equal("changed|950", site.Query($"select Description, Price from Product where Id = {id}"));
         Assert.DoesNotContain("Renamed", Site.Post(admin, $"Admin/Delete/{id}", "__RequestVerificationToken", Site.Token(admin, "Admin/Categories")));
         Assert.Equal("", ProductId("Renamed"));
     }

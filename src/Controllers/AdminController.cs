@@ -271,8 +271,10 @@ namespace prj.Controllers
             {
                 return RedirectToAction("Login");
             }
-            Database1Entities1 dv = new Database1Entities1();
-            return View(dv.feedbacks.ToList());
+            using (Database1Entities1 dv = new Database1Entities1())
+            {
+                return View(dv.feedbacks.ToList());
+            }
         }
     }
 }

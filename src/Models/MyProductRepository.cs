@@ -33,6 +33,10 @@ namespace prj.Models
         public void ChangeProduct(Product p) 
         {
             Product prod = entities.Products.FirstOrDefault(x => x.Id == p.Id);
+            if (prod == null)
+            {
+                return;
+            }
             if (!String.IsNullOrEmpty(p.Description))
             {
                 prod.Description = p.Description;
@@ -45,7 +49,7 @@ namespace prj.Models
             {
                 prod.Name = p.Name;
             }
-            if (!String.IsNullOrEmpty(p.Price.ToString()))
+            if (p.Price != 0)
             {
                 prod.Price = p.Price;
             }
@@ -60,6 +64,10 @@ namespace prj.Models
         public void DeleteProduct(Product p) 
         {
             Product prod = entities.Products.FirstOrDefault(x=>x.Id.Equals(p.Id));
+            if (prod == null)
+            {
+                return;
+            }
             entities.Products.Remove(prod);
             entities.SaveChanges();
         }
@@ -98,6 +106,10 @@ namespace prj.Models
         public void DeleteOffer(int id) 
         {
             Offer f = entities.Offers.FirstOrDefault(x=>x.Id==id);
+            if (f == null)
+            {
+                return;
+            }
             entities.Offers.Remove(f);
             entities.SaveChanges();
         }
