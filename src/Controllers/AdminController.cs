@@ -67,8 +67,7 @@ namespace prj.Controllers
             }
 
             product.AddNew(p);
-            int ide = product.GetProductId(p);
-            p.Id = ide;
+            p.Id = product.GetProductId(p);
 
 
             int x = 0;

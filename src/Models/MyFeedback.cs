@@ -30,9 +30,8 @@ namespace prj.Models
         {
             try
             {
-                List<feedback> fx = myEntities.feedbacks
+                return myEntities.feedbacks
         .Select(x => x).ToList();
-                return fx;
             }
             catch (Exception)
             {
