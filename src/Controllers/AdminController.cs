@@ -10,7 +10,7 @@ namespace prj.Controllers
 {
     public class AdminController : Controller
     {
-        private prj.Models.IProductRepository product = new MyProductRepository();
+        private prj.Models.IProductRepository productRepository = new MyProductRepository();
         private prj.Models.IUser userRepository = new MyUser();
 
 
@@ -34,7 +34,7 @@ namespace prj.Controllers
             }
             Product p = new Product();
             p.Id = id;
-            product.DeleteProduct(p);
+            productRepository.DeleteProduct(p);
 
             return RedirectToAction("Categories");
 
@@ -46,7 +46,7 @@ namespace prj.Controllers
                 return RedirectToAction("Login");
             }
 
-            return View(product.GetAllProducts());
+            return View(productRepository.GetAllProducts());
         }
 
         public ActionResult AddProduct()
@@ -66,8 +66,8 @@ namespace prj.Controllers
                 return RedirectToAction("Login");
             }
 
-            product.AddNew(p);
-            p.Id = product.GetProductId(p);
+            productRepository.AddNew(p);
+            p.Id = productRepository.GetProductId(p);
 
 
             int x = 0;
@@ -92,7 +92,7 @@ namespace prj.Controllers
                 imgCount++;
             }
             p.Image = x.ToString();
-            product.ChangeProduct(p);
+            productRepository.ChangeProduct(p);
             return RedirectToAction("Categories");
         }
 
@@ -105,7 +105,7 @@ namespace prj.Controllers
 
             Product old = new Product();
             old.Id = id;
-            old = product.GetProduct(old);
+            old = productRepository.GetProduct(old);
             return View(old);
         }
 
@@ -116,7 +116,7 @@ namespace prj.Controllers
                 return RedirectToAction("Login");
             }
 
-            product.ChangeProduct(p);
+            productRepository.ChangeProduct(p);
             return RedirectToAction("Categories");
         }
 
@@ -128,7 +128,7 @@ namespace prj.Controllers
                 return RedirectToAction("Login");
             }
 
-            List<Offer> offers = product.GetAllOffers();
+            List<Offer> offers = productRepository.GetAllOffers();
             return View(offers);
         }
 
@@ -170,7 +170,7 @@ namespace prj.Controllers
                 }
 
             }
-            product.AddOffer(p);
+            productRepository.AddOffer(p);
             return RedirectToAction("ManageOffers");
         }
 
@@ -183,7 +183,7 @@ namespace prj.Controllers
                 return RedirectToAction("Login");
             }
 
-            product.DeleteOffer(id);
+            productRepository.DeleteOffer(id);
             return RedirectToAction("ManageOffers");
         }
 

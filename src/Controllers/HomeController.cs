@@ -8,8 +8,8 @@ namespace prj.Controllers
 {
     public class HomeController : Controller
     {
-        private prj.Models.IProductRepository product = new MyProductRepository();
-        private prj.Models.IFeedback feedbRepository = new MyFeedback();
+        private prj.Models.IProductRepository productRepository = new MyProductRepository();
+        private prj.Models.IFeedback feedbackRepository = new MyFeedback();
 
         // GET: Home
         public ActionResult Index()
@@ -29,7 +29,7 @@ namespace prj.Controllers
                 return RedirectToAction("Index", "Home");
             }
 
-            return View(product.GetAllMenProducts());
+            return View(productRepository.GetAllMenProducts());
         }
         public ActionResult Catagory()
         {
@@ -49,7 +49,7 @@ namespace prj.Controllers
                 return RedirectToAction("Index", "Home");
             }
 
-            return View(product.GetAllOffers());
+            return View(productRepository.GetAllOffers());
         }
         public ActionResult Contact()
         {
@@ -62,7 +62,7 @@ namespace prj.Controllers
                 return RedirectToAction("Index", "Home");
             }
 
-            return View(product.GetAllWomenProducts());
+            return View(productRepository.GetAllWomenProducts());
         }
         public ActionResult Feedback()
         {
@@ -80,7 +80,7 @@ namespace prj.Controllers
             }
             user u = (user)Session["userEmail"];
             f.UserId = u.Id;
-            bool response = feedbRepository.AddFeedback(f);
+            bool response = feedbackRepository.AddFeedback(f);
             if (response)
             {
                 ViewBag.msg = true;
@@ -122,7 +122,7 @@ namespace prj.Controllers
                 startinPrice = 3500;
                 endingPrice = 90000;
             }
-            List<Product> p = product.FindProducts(cat, brand, startinPrice, endingPrice);
+            List<Product> p = productRepository.FindProducts(cat, brand, startinPrice, endingPrice);
             if (p.Count == 0)
                 return Json(false, JsonRequestBehavior.AllowGet);
 
