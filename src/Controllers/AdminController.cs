@@ -270,9 +270,9 @@ namespace prj.Controllers
             {
                 return RedirectToAction("Login");
             }
-            using (Database1Entities1 dv = new Database1Entities1())
+            using (Database1Entities1 db = new Database1Entities1())
             {
-                return View(dv.feedbacks.ToList());
+                return View(db.feedbacks.ToList());
             }
         }
     }

@@ -98,26 +98,26 @@ namespace prj.Controllers
         public JsonResult SearchWatches()
         {
             String cat = Request["cat"];
-            int Number = int.Parse( Request["price"]);
+            int priceRange = int.Parse( Request["price"]);
             String brand = Request["brand"];
             int startinPrice=0;
             int endingPrice = 0;
-            if(Number == 1)
+            if(priceRange == 1)
             {
                 startinPrice = 1000;
                 endingPrice = 1500;
             }
-            if(Number == 2)
+            if(priceRange == 2)
             {
                 startinPrice = 1500;
                 endingPrice = 2500;
             }
-            if (Number == 3)
+            if (priceRange == 3)
             {
                 startinPrice = 2500;
                 endingPrice = 3500;
             }
-            if (Number == 4)
+            if (priceRange == 4)
             {
                 startinPrice = 3500;
                 endingPrice = 90000;
